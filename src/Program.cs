@@ -14,7 +14,7 @@ namespace installationcerti
         {
             if (args.Length !=4) {
                 Console.WriteLine("plaese input the absolute path of the certificate file along with the option (1/2) for installing or uninstaling");
-                Console.WriteLine(" example: installationcerti.exe - c c:\\myfiles\\filename.cer -m 1/2 (1 for install, 2 for uninstall) ");
+                Console.WriteLine(" example: installationcerti.exe -c c:\\myfiles\\filename.cer -m 1/2 (1 for install, 2 for uninstall) ");
                 return -1;
             }
 
@@ -46,12 +46,12 @@ namespace installationcerti
                         break;
                     default:
                         Console.WriteLine("error:Invalid selection. Please input 1 or 2 aftr -m(mode)for installing or uninstalling certificate.");
-                        break;
+                        return -1;
 
                 }
             }
 
-            // Install, uninstall and an unrecognised mode all return 0.
+            // Install and uninstall return 0; an unrecognised mode returns -1 above.
             return 0;
         }    
     }
