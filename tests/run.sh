@@ -39,5 +39,12 @@ out=$(mono "$exe" -c "$cert" -m 3); rc=$?
 [ $rc != 0 ] && [[ $out == error:Invalid\ selection* ]] && [ "$(ls "$store" 2>/dev/null)" = "$before" ]
 result "an unknown mode prints the error, exits non-zero and changes nothing" $?
 
+ok=0
+for bad in "$tmp/missing.cer" "$tmp/key.pem"; do
+    out=$(mono "$exe" -c "$bad" -m 1 2>&1); rc=$?
+    [ $rc = 255 ] && [[ $out == error:* ]] || ok=1
+done
+result "a missing or undecodable certificate file prints an error and exits 255" $ok
+
 echo "$passed passed, $failed failed"
 [ $failed = 0 ]
